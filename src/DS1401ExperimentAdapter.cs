@@ -207,7 +207,7 @@ public sealed class DS1401ExperimentAdapter : PhsExperimentAdapter
         {
             base.MessageWrapper.Submit(new WarningBusAssignmentNotSupported());
             ((PhsAssignmentFacade)AssignmentFacade).ConnectionType = torneTec.PlatformManagement.Automation.InterfaceConnectionType.Network;
-            ((PhsAssignmentFacade)AssignmentFacade).Mode = torneTec.InterfaceDefinitions.PlatformManagement.PfmAssignmentMode.Auto;
+            ((PhsAssignmentFacade)AssignmentFacade).Mode = (torneTec.PlatformManagement.Automation.AssignmentMode)torneTec.InterfaceDefinitions.PlatformManagement.PfmAssignmentMode.Auto;
             AssignmentFacade.AssignmentInfo.NetClient = string.Empty;
             ((PhsAssignmentFacade)AssignmentFacade).BoardName = string.Empty;
             // AssignmentInfo is cleared after the net client is reset, and the serial number is

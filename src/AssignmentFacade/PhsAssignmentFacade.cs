@@ -93,7 +93,7 @@ public class PhsAssignmentFacade : AssignmentFacade<AssignmentInfo>, INotifyProp
     {
         get
         {
-            return AssignmentInfoInternal.ConnectionType;
+            return (InterfaceConnectionType)AssignmentInfoInternal.ConnectionType;
         }
 
         set
@@ -103,7 +103,7 @@ public class PhsAssignmentFacade : AssignmentFacade<AssignmentInfo>, INotifyProp
             if (IsDisconnected.Invoke())
             {
                 Parent.CheckIsPlatformDirty(Resources.RDVResources.IDS_DISPLAY_NAME_CONNECTION_TYPE, AssignmentInfoInternal.ConnectionType, value);
-                AssignmentInfoInternal.ConnectionType = value;
+                AssignmentInfoInternal.ConnectionType = (PfmInterfaceConnectionType)value;
                 OnPropertyChanged();
             }
             else
@@ -215,13 +215,13 @@ public class PhsAssignmentFacade : AssignmentFacade<AssignmentInfo>, INotifyProp
     {
         get
         {
-            return AssignmentInfoInternal.Mode;
+            return (AssignmentMode)AssignmentInfoInternal.Mode;
         }
 
         set
         {
             Parent.CheckIsPlatformDirty(Resources.RDVResources.IDS_DISPLAY_NAME_ASSIGNMENT_MODE, AssignmentInfoInternal.Mode, value);
-            AssignmentInfoInternal.Mode = value;
+            AssignmentInfoInternal.Mode = (PfmAssignmentMode)value;
             // Changing the mode changes which fields the grid lets the user edit, so the flags are
             // rebuilt before listeners are notified.
             CalculateEditables();

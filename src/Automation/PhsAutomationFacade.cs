@@ -410,7 +410,7 @@ namespace torneTec.PhsExperimentAdapter.Automation
         {
             get
             {
-                return OwnerExtension.ProvidedPlatformType;
+                return (PlatformType)OwnerExtension.ProvidedPlatformType;
             }
         }
 
