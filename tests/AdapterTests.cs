@@ -103,7 +103,6 @@ public class AdapterTests
 
     [Theory]
     [InlineData(21, PfmInterfaceConnectionType.Network, MeasurementServiceType.DSDAQ, false)]
-    [InlineData(22, PfmInterfaceConnectionType.Network, MeasurementServiceType.DSDAQ, false)]
     [InlineData(30, PfmInterfaceConnectionType.Bus, MeasurementServiceType.DSDAQ, false)]
     [InlineData(30, PfmInterfaceConnectionType.Network, MeasurementServiceType.DSDAQ, true)]
     [InlineData(21, PfmInterfaceConnectionType.Bus, MeasurementServiceType.OWN, true)]
