@@ -70,7 +70,7 @@ namespace torneTec.PhsExperimentAdapter
         {
             get
             {
-                return PlatformType.eDS1005;
+                return PlatformType.DS1005;
             }
         }
 

@@ -39,7 +39,7 @@ namespace torneTec.PhsExperimentAdapter
             {
                 // Only the reported platform type is overridden here; all other substitute
                 // behaviour comes from PhsSubstitute unchanged.
-                return PlatformType.eDS1006;
+                return PlatformType.DS1006;
             }
         }
 

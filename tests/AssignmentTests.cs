@@ -90,6 +90,13 @@ public class AssignmentTests
         Assert.Equal(0x300, ds1401.AssignmentInfo.PortAddress);
         Assert.Equal("localhost", ds1401.AssignmentInfo.NetClient);
         Assert.Equal(PfmPlatformType.PlatformAdapter, ds1401.AssignmentInfo.PlatformType);
+
+        // A disconnected reassignment into automation over the network opens the fields of that mode.
+        foreach (PhsExperimentAdapter fresh in new PhsExperimentAdapter[] { Host.Create<DS1104ExperimentAdapter>(), Host.Create<DS1401ExperimentAdapter>() })
+        {
+            fresh.AssignmentInternal.AssignFromRegisterInfo(PfmAssignmentMode.Automation, Host.Plug(fresh).RegisterInfo);
+            Assert.True(fresh.AssignmentInternal.NetClientEditable && fresh.AssignmentInternal.PortAddressEditable);
+        }
     }
 
     [Fact]

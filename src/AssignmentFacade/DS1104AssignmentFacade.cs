@@ -115,6 +115,7 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
                         break;
                 }
             }
+            this.CalculateEditables();
             // Raised even when no register info was found, so listeners also see the reset.
             this.OnPropertyChanged();
         }

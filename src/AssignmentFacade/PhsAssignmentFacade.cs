@@ -85,6 +85,7 @@ public class PhsAssignmentFacade : AssignmentFacade<AssignmentInfo>, INotifyProp
             }
         }
 
+        CalculateEditables();
         OnPropertyChanged();
     }
 
