@@ -100,13 +100,13 @@ public sealed class DS1104ExperimentAdapter : PhsExperimentAdapter
         {
             // Without the property interface, enablePlatform stays true, so an unassigned board
             // reports 108 rather than 105.
-            torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceProperties2 propergiesEx = base.PoInternalInterfaces as torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceProperties2;
+            torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceProperties2 deviceProperties = base.PoInternalInterfaces as torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceProperties2;
             object enablePlatform = true;
-            if (propergiesEx != null)
+            if (deviceProperties != null)
             {
                 // The out value replaces the default, so the cast below throws if the device
                 // returns something other than a boolean.
-                propergiesEx.GetProperty("EnablePlatform", out enablePlatform);
+                deviceProperties.GetProperty("EnablePlatform", out enablePlatform);
             }
             if (!(bool)enablePlatform)
             {

@@ -106,11 +106,11 @@ public sealed class DS1401ExperimentAdapter : PhsExperimentAdapter
         {
             // With no platform assigned, the EnablePlatform device property chooses 109 (disabled)
             // or 112 (enabled); it defaults to enabled when the property interface is missing.
-            torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceProperties2 propergiesEx = base.PoInternalInterfaces as torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceProperties2;
+            torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceProperties2 deviceProperties = base.PoInternalInterfaces as torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceProperties2;
             object enablePlatform = true;
-            if (propergiesEx != null)
+            if (deviceProperties != null)
             {
-                propergiesEx.GetProperty("EnablePlatform", out enablePlatform);
+                deviceProperties.GetProperty("EnablePlatform", out enablePlatform);
             }
             if (!(bool)enablePlatform)
             {

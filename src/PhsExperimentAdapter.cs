@@ -62,12 +62,12 @@ public abstract class PhsExperimentAdapter : ExtensionNGBase, INotifyObjectChang
             {
                 IsMeasuringAllowed = true;
                 IsStartOnlineCalibrationAllowed = true;
-                torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceProperties2 propergiesEx = base.PoInternalInterfaces as torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceProperties2;
+                torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceProperties2 deviceProperties = base.PoInternalInterfaces as torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceProperties2;
                 // Dynamic properties default to enabled when the device has no property interface.
                 object enableDynamicProps = true;
-                if (propergiesEx != null)
+                if (deviceProperties != null)
                 {
-                    propergiesEx.GetProperty("EnableDynamicProperties", out enableDynamicProps);
+                    deviceProperties.GetProperty("EnableDynamicProperties", out enableDynamicProps);
                 }
                 if (base.AssignedPlatformInternal != null)
                 {
@@ -110,11 +110,10 @@ public abstract class PhsExperimentAdapter : ExtensionNGBase, INotifyObjectChang
                 base.SubstituteSingle.ComDevice.SetProperty("RegisterPortAddress", portAddress);
                 string ip = (string)platformInfo.GetPlatformInformation(torneTec.InterfaceDefinitions.PlatformManagement.PlatformInformation.IP_Address);
                 base.SubstituteSingle.ComDevice.SetProperty("RegisterIPAddress", ip);
-                // Although the variable is named as a revision, it holds the interface connection
-                // type and is written to both connection properties.
-                int mabxPlatformRevision = (int)platformInfo.GetPlatformInformation(torneTec.InterfaceDefinitions.PlatformManagement.PlatformInformation.InterfaceConnectionType);
-                base.SubstituteSingle.ComDevice.SetProperty("DeviceConnection", mabxPlatformRevision);
-                base.SubstituteSingle.ComDevice.SetProperty("RegisterConnectionType", mabxPlatformRevision);
+                // The interface connection type is written to both connection properties.
+                int connectionType = (int)platformInfo.GetPlatformInformation(torneTec.InterfaceDefinitions.PlatformManagement.PlatformInformation.InterfaceConnectionType);
+                base.SubstituteSingle.ComDevice.SetProperty("DeviceConnection", connectionType);
+                base.SubstituteSingle.ComDevice.SetProperty("RegisterConnectionType", connectionType);
                 object detected = null;
                 object detectMessage = null;
                 object detectDetail = null;
@@ -214,9 +213,9 @@ public abstract class PhsExperimentAdapter : ExtensionNGBase, INotifyObjectChang
         return returnValue;
     }
 
-    internal new void HandleStack(int p)
+    internal new void HandleStack(int stackId)
     {
-        base.HandleStack(p);
+        base.HandleStack(stackId);
     }
 
     [LocalizableDisplayName("IDS_DISPLAY_NAME_GENERAL_SETTINGS", "torneTec.PlatformObjects.RDV.Resources.RDVResources", "torneTec.PlatformBase")]

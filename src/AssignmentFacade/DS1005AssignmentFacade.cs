@@ -81,16 +81,16 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
               {
                 // The lock state lives in application-domain data as a two-element array: a bool
                 // that is false while configuration is locked, and the message to report.
-                object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
                 // A missing entry, a wrong length, a non-bool first element or a true flag all let
                 // the write through; only a false flag can block it.
-                if (objArray != null && objArray.Length == 2 && (objArray[0] is bool && !((bool)objArray[0]))) 
+                if (configurationAllowed != null && configurationAllowed.Length == 2 && (configurationAllowed[0] is bool && !((bool)configurationAllowed[0]))) 
                 {
                     // A locked flag with no string message does not throw, so the value is still
                     // written; the exception text is exactly the stored message.
-                    string str = objArray[1] as string;
-                    if (str != null)
-                    throw new InvalidOperationException(str);
+                    string reason = configurationAllowed[1] as string;
+                    if (reason != null)
+                    throw new InvalidOperationException(reason);
                 }
                 // The write happens inside the automation flag scope, so any handler it triggers
                 // sees the change as coming from automation.
@@ -129,12 +129,12 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
               {
                 // Each setter repeats the same lock check, so changing the key or the array layout
                 // means changing every setter in both facades.
-                object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-                if (objArray != null && objArray.Length == 2 && (objArray[0] is bool && !((bool)objArray[0]))) 
+                object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                if (configurationAllowed != null && configurationAllowed.Length == 2 && (configurationAllowed[0] is bool && !((bool)configurationAllowed[0]))) 
                 {
-                    string str = objArray[1] as string;
-                    if (str != null)
-                    throw new InvalidOperationException(str);
+                    string reason = configurationAllowed[1] as string;
+                    if (reason != null)
+                    throw new InvalidOperationException(reason);
                 }
                 // A null board name is passed through unchanged; this layer adds no validation
                 // beyond the lock check.
@@ -168,12 +168,12 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
               {
                 // The lock state is read again on every write rather than cached, so a lock set
                 // between two writes takes effect on the second.
-                object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-                if (objArray != null && objArray.Length == 2 && (objArray[0] is bool && !((bool)objArray[0]))) 
+                object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                if (configurationAllowed != null && configurationAllowed.Length == 2 && (configurationAllowed[0] is bool && !((bool)configurationAllowed[0]))) 
                 {
-                    string str = objArray[1] as string;
-                    if (str != null)
-                    throw new InvalidOperationException(str);
+                    string reason = configurationAllowed[1] as string;
+                    if (reason != null)
+                    throw new InvalidOperationException(reason);
                 }
                 this.SerialNumber = value;
               }
@@ -202,14 +202,14 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
                 {
                   using (AutomationFlag automationFlag = new AutomationFlag(true))
                   {
-                    object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                    object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
                     // A false flag together with a non-string second element also lets the write
                     // through, because only a string message causes the exception.
-                    if (objArray != null && objArray.Length == 2 && (objArray[0] is bool && !((bool)objArray[0]))) 
+                    if (configurationAllowed != null && configurationAllowed.Length == 2 && (configurationAllowed[0] is bool && !((bool)configurationAllowed[0]))) 
                     {
-                        string str = objArray[1] as string;
-                        if (str != null)
-                        throw new InvalidOperationException(str);
+                        string reason = configurationAllowed[1] as string;
+                        if (reason != null)
+                        throw new InvalidOperationException(reason);
                     }
                     this.ConnectionType = value;
                   }
@@ -240,12 +240,12 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
                 {
                   // The remote client name is checked against the same lock as the other settings
                   // before it is stored.
-                  object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-                  if (objArray != null && objArray.Length == 2 && (objArray[0] is bool && !((bool)objArray[0]))) 
+                  object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                  if (configurationAllowed != null && configurationAllowed.Length == 2 && (configurationAllowed[0] is bool && !((bool)configurationAllowed[0]))) 
                   {
-                      string str = objArray[1] as string;
-                      if (str != null)
-                      throw new InvalidOperationException(str);
+                      string reason = configurationAllowed[1] as string;
+                      if (reason != null)
+                      throw new InvalidOperationException(reason);
                   }
                   this.NetClient = value;
                 }
@@ -276,12 +276,12 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
               {
                 // The mode change is refused under the same lock condition; whether the mode is
                 // supported is not checked here.
-                object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-                if (objArray != null && objArray.Length == 2 && (objArray[0] is bool && !((bool)objArray[0]))) 
+                object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                if (configurationAllowed != null && configurationAllowed.Length == 2 && (configurationAllowed[0] is bool && !((bool)configurationAllowed[0]))) 
                 {
-                    string str = objArray[1] as string;
-                    if (str != null)
-                    throw new InvalidOperationException(str);
+                    string reason = configurationAllowed[1] as string;
+                    if (reason != null)
+                    throw new InvalidOperationException(reason);
                 }
                 base.Mode = value;
               }

@@ -52,16 +52,16 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
               {
                 // The lock state is a two-element application-domain entry: a bool that is false
                 // while locked, and the message to raise.
-                object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
                 // A missing entry, a different array length, a non-bool flag or a true flag all
                 // allow the write.
-                if (objArray != null && objArray.Length == 2 && (objArray[0] is bool && !((bool)objArray[0]))) 
+                if (configurationAllowed != null && configurationAllowed.Length == 2 && (configurationAllowed[0] is bool && !((bool)configurationAllowed[0]))) 
                 {
                     // If the flag is false but the second element is not a string, no exception is
                     // raised and the value is still written.
-                    string str = objArray[1] as string;
-                    if (str != null)
-                    throw new InvalidOperationException(str);
+                    string reason = configurationAllowed[1] as string;
+                    if (reason != null)
+                    throw new InvalidOperationException(reason);
                 }
                 // The write runs inside the automation flag scope so that any reaction to it is
                 // treated as driven by automation.
@@ -95,12 +95,12 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
             {
               using (AutomationFlag automationFlag = new AutomationFlag(true))
               {
-                object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-                if (objArray != null && objArray.Length == 2 && (objArray[0] is bool && !((bool)objArray[0]))) 
+                object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                if (configurationAllowed != null && configurationAllowed.Length == 2 && (configurationAllowed[0] is bool && !((bool)configurationAllowed[0]))) 
                 {
-                    string str = objArray[1] as string;
-                    if (str != null)
-                    throw new InvalidOperationException(str);
+                    string reason = configurationAllowed[1] as string;
+                    if (reason != null)
+                    throw new InvalidOperationException(reason);
                 }
                 // The board name is stored as given, including null, once the lock check has
                 // passed.
@@ -134,12 +134,12 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
               {
                 // The lock is looked up on every set, so a change to the domain data affects the
                 // next write immediately.
-                object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-                if (objArray != null && objArray.Length == 2 && (objArray[0] is bool && !((bool)objArray[0]))) 
+                object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                if (configurationAllowed != null && configurationAllowed.Length == 2 && (configurationAllowed[0] is bool && !((bool)configurationAllowed[0]))) 
                 {
-                    string str = objArray[1] as string;
-                    if (str != null)
-                    throw new InvalidOperationException(str);
+                    string reason = configurationAllowed[1] as string;
+                    if (reason != null)
+                    throw new InvalidOperationException(reason);
                 }
                 this.SerialNumber = value;
               }
@@ -169,14 +169,14 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
                {
                  using (AutomationFlag automationFlag = new AutomationFlag(true))
                  {
-                   object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                   object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
                    // Connection type writes are refused only when the flag is false and a string
                    // message is present.
-                   if (objArray != null && objArray.Length == 2 && (objArray[0] is bool && !((bool)objArray[0]))) 
+                   if (configurationAllowed != null && configurationAllowed.Length == 2 && (configurationAllowed[0] is bool && !((bool)configurationAllowed[0]))) 
                    {
-                       string str = objArray[1] as string;
-                       if (str != null)
-                       throw new InvalidOperationException(str);
+                       string reason = configurationAllowed[1] as string;
+                       if (reason != null)
+                       throw new InvalidOperationException(reason);
                    }
                    this.ConnectionType = value;
                  }
@@ -207,12 +207,12 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
                 {
                   // The remote client setting shares the same lock key and layout as all other
                   // DS1006 setters.
-                  object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-                  if (objArray != null && objArray.Length == 2 && (objArray[0] is bool && !((bool)objArray[0]))) 
+                  object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                  if (configurationAllowed != null && configurationAllowed.Length == 2 && (configurationAllowed[0] is bool && !((bool)configurationAllowed[0]))) 
                   {
-                      string str = objArray[1] as string;
-                      if (str != null)
-                      throw new InvalidOperationException(str);
+                      string reason = configurationAllowed[1] as string;
+                      if (reason != null)
+                      throw new InvalidOperationException(reason);
                   }
                   this.NetClient = value;
                 }
@@ -243,12 +243,12 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
               {
                 // This lock check does not test whether the new mode is supported; callers can use
                 // SupportsAssignmentMode for that first.
-                object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-                if (objArray != null && objArray.Length == 2 && (objArray[0] is bool && !((bool)objArray[0]))) 
+                object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                if (configurationAllowed != null && configurationAllowed.Length == 2 && (configurationAllowed[0] is bool && !((bool)configurationAllowed[0]))) 
                 {
-                    string str = objArray[1] as string;
-                    if (str != null)
-                    throw new InvalidOperationException(str);
+                    string reason = configurationAllowed[1] as string;
+                    if (reason != null)
+                    throw new InvalidOperationException(reason);
                 }
                 base.Mode = value;
               }

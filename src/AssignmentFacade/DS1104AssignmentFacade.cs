@@ -246,15 +246,15 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
         /// Marshals to the STA thread like the properties, but has no configuration gate because it
         /// only queries.
         /// </summary>
-        bool IPmDS1104Assignment.SupportsAssignmentMode(AssignmentMode Mode)
+        bool IPmDS1104Assignment.SupportsAssignmentMode(AssignmentMode mode)
         {
             if (m_STAInvoker.InvokeRequired)
             {
-                return m_STAInvoker.Call<bool, AssignmentMode>(new STAInvoker.STACallWrapper<bool, AssignmentMode>(((IPmDS1104Assignment)this).SupportsAssignmentMode), Mode);
+                return m_STAInvoker.Call<bool, AssignmentMode>(new STAInvoker.STACallWrapper<bool, AssignmentMode>(((IPmDS1104Assignment)this).SupportsAssignmentMode), mode);
             }
             using (new AutomationFlag(true))
             {
-                return SupportsAssignmentMode(Mode);
+                return SupportsAssignmentMode(mode);
             }
         }
 

@@ -312,7 +312,7 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
             }
         }
 
-        bool IPmMABXAssignment.SupportsAssignmentMode(AssignmentMode Mode)
+        bool IPmMABXAssignment.SupportsAssignmentMode(AssignmentMode mode)
         {
             if (m_STAInvoker.InvokeRequired)
             {
@@ -321,14 +321,12 @@ namespace torneTec.PhsExperimentAdapter.AssignmentFacade
                 var d =
                     new torneTec.Common.Automation.STAInvoker.STACallWrapper<bool, AssignmentMode>(
                         ((IPmMABXAssignment) this).SupportsAssignmentMode);
-                return m_STAInvoker.Call(d, Mode);
+                return m_STAInvoker.Call(d, mode);
             }
 
             using (new torneTec.Common.Automation.AutomationFlag(true))
             {
-                // The parameter named Mode hides the property inside this method, so this call
-                // receives the argument and not the current mode.
-                return SupportsAssignmentMode(Mode);
+                return SupportsAssignmentMode(mode);
             }
         }
     }

@@ -322,9 +322,9 @@ namespace torneTec.PhsExperimentAdapter.Automation
 
                 // With "as", a platform lacking IPlatformInformation gives null here and a
                 // NullReferenceException on the next line.
-                IPlatformInformation x = OwnerExtension.AssignedPlatformInternal as IPlatformInformation;
+                IPlatformInformation platformInformation = OwnerExtension.AssignedPlatformInternal as IPlatformInformation;
 
-                return x.GetPlatformInformation(PlatformInformation.COM_ADDRESS) as string;
+                return platformInformation.GetPlatformInformation(PlatformInformation.COM_ADDRESS) as string;
             }
         }
 
@@ -430,7 +430,7 @@ namespace torneTec.PhsExperimentAdapter.Automation
 
         #endregion
 
-        #region PhsAssignedDevice
+        #region AssignedPlatform
 
         public virtual object AssignedPlatform
         {
