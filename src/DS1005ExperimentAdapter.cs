@@ -122,7 +122,7 @@ namespace torneTec.PhsExperimentAdapter
                 // Only the module description is answered locally; every other request, including
                 // while no platform or module is selected, goes to the base class.
                 case ExtensionInformation.ModuleDescription:
-                    return "DS1005 PPC Board"; ;
+                    return "DS1005 PPC Board";
                 default:
                     return base.GetInformation(information);
             }

@@ -139,7 +139,7 @@ public sealed class DS1401ExperimentAdapter : PhsExperimentAdapter
     {
         if (poInformation == torneTec.InterfaceDefinitions.PlatformManagement.PlatformInformation.DisplayStatusInformation)
         {
-            return ((DS1401GeneralSettings)(object)GeneralSettingsInternal).DisplayStatusInformation;
+            return ((DS1401GeneralSettings)GeneralSettingsInternal).DisplayStatusInformation;
         }
         return base.GetPlatformInformation(poInformation);
     }

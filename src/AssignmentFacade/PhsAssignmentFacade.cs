@@ -56,7 +56,7 @@ public class PhsAssignmentFacade : AssignmentFacade<AssignmentInfo>, INotifyProp
         // A fresh info object clears all fields first, so values from an earlier mode never
         // linger. Without any register info only the platform type is filled in.
         AssignmentInfoInternal = new AssignmentInfo();
-        AssignmentInfoInternal.PlatformType = ((BasePlatform)Parent).ProvidedPlatformType;
+        AssignmentInfoInternal.PlatformType = Parent.ProvidedPlatformType;
         if (registerInfo != null)
         {
             AssignmentInfoInternal.ConnectionType = registerInfo.ConnectionType;
@@ -383,8 +383,7 @@ public class PhsAssignmentFacade : AssignmentFacade<AssignmentInfo>, INotifyProp
             }
             else if (RotarySwitch.IsValidPortString(value))
             {
-                int port = FormatHelper.GetHexValue(value, 0);
-                AssignmentInfoInternal.PortAddress = port;
+                AssignmentInfoInternal.PortAddress = FormatHelper.GetHexValue(value, 0);
             }
 
             OnPropertyChanged();

@@ -39,7 +39,7 @@ namespace torneTec.PhsExperimentAdapter.Automation
       boardDetails = new DS1401BoardDetails(owner, isDisconnected, isAutomated);
       // The 'as' cast yields null when the owner's settings are not DS1401GeneralSettings. The
       // GeneralSettings property then returns that null as-is.
-      this.generalSettings = (owner.GeneralSettings as DS1401GeneralSettings);
+      this.generalSettings = owner.GeneralSettings as DS1401GeneralSettings;
       memoryInfo = new DS1401MemoryInfo(owner, isDisconnected, isAutomated);
     }
     /// <summary>

@@ -258,10 +258,9 @@ namespace torneTec.PhsExperimentAdapter.Automation
         {
             ThrowIfNotAccessible(new COMException(CommonResources.IDS_EXCEPT_METHOD_NOT_AVAILABLE_DEVICE_DISCONNECTED));
 
-            IRTApplicationSupportingPlatform myplatform;
             // A direct cast, so an assigned platform without this interface throws
             // InvalidCastException rather than a COMException.
-            myplatform = ((IRTApplicationSupportingPlatform)(OwnerExtension.AssignedPlatformInternal));
+            IRTApplicationSupportingPlatform myplatform = (IRTApplicationSupportingPlatform)OwnerExtension.AssignedPlatformInternal;
             // AddToTarget here against LoadToTarget in LoadRealtimeApplication; a null result
             // means the load did not produce an application and is reported as a bare exception.
             if (myplatform.LoadRTApplication(applicationFullPath, LoadOption.AddToTarget) == null)
@@ -278,8 +277,7 @@ namespace torneTec.PhsExperimentAdapter.Automation
         {
             ThrowIfNotAccessible(new COMException(CommonResources.IDS_EXCEPT_METHOD_NOT_AVAILABLE_DEVICE_DISCONNECTED));
 
-            IRTApplicationSupportingPlatform myplatform;
-            myplatform = ((IRTApplicationSupportingPlatform)(OwnerExtension.AssignedPlatformInternal));
+            IRTApplicationSupportingPlatform myplatform = (IRTApplicationSupportingPlatform)OwnerExtension.AssignedPlatformInternal;
             if (myplatform.LoadRTApplication(applicationFullPath, LoadOption.LoadToTarget) == null)
             {
                 throw new System.Exception();
@@ -399,8 +397,7 @@ namespace torneTec.PhsExperimentAdapter.Automation
         {
             ThrowIfNotAccessible(new COMException(CommonResources.IDS_EXCEPT_METHOD_NOT_AVAILABLE_DEVICE_DISCONNECTED));
 
-            INonControllableRTApplicationSupportingPlatform myPlatform;
-            myPlatform = ((INonControllableRTApplicationSupportingPlatform)(OwnerExtension.AssignedPlatformInternal));
+            INonControllableRTApplicationSupportingPlatform myPlatform = (INonControllableRTApplicationSupportingPlatform)OwnerExtension.AssignedPlatformInternal;
             myPlatform.StopRtp();
         }
         #endregion
@@ -444,7 +441,7 @@ namespace torneTec.PhsExperimentAdapter.Automation
                 {
                     // The setting defaults to "2.0"; only a configured "1.0" (case-insensitive) is
                     // rejected, since that version is refused here.
-                    if ((((productSettingProvider.ReadSetting(PlatformManagementSettings.SectionGeneralSettings, PlatformManagementSettings.SettingPlatformAutomationAPIVersion, "2.0", typeof(string)))?.ToString())).Equals("1.0", StringComparison.InvariantCultureIgnoreCase))
+                    if ((productSettingProvider.ReadSetting(PlatformManagementSettings.SectionGeneralSettings, PlatformManagementSettings.SettingPlatformAutomationAPIVersion, "2.0", typeof(string))?.ToString()).Equals("1.0", StringComparison.InvariantCultureIgnoreCase))
                     {
                         throw new COMException(torneTec.PlatformAdapterObjects.Properties.Resources.IDS_API_VERSION1_NOT_SUPPORTED);
                     }

@@ -54,8 +54,7 @@ namespace torneTec.PhsExperimentAdapter.ExperimentFacade
               }
 
             // MemoryPageDescription collection property (required for File Download, e.g. flash download)
-            string propname =  string.Format(
-                "DeviceMemoryPageDescripton_%d").Replace("%d", "0");
+            string propname = "DeviceMemoryPageDescripton_0";
             // The order of these entries is the order of choices offered in the visualisation; the
             // default value set below is the second entry, matching the index 1 passed to
             // SetPropertyVisualisation.
@@ -68,7 +67,6 @@ namespace torneTec.PhsExperimentAdapter.ExperimentFacade
             // download.
             AddProperty(propname, Resources.IDS_DESCRDOWNLOAD);
             SetPropertyVisualisation(propname, 1, MemoryPageDescriptionNames);
-            MemoryPageDescriptionNames = null;
         }
     }
 }

@@ -66,9 +66,7 @@ namespace torneTec.PhsExperimentAdapter.GeneralSettings
         /// </summary>
         protected override bool SerializeMemberGeneralSettings(object stream)
         {
-            bool ret = false;
-
-            ret = base.SerializeMemberGeneralSettings(stream);
+            bool ret = base.SerializeMemberGeneralSettings(stream);
             if (ret == true)
             {
                 IDSSerializeExt strm = stream as IDSSerializeExt;
@@ -76,7 +74,7 @@ namespace torneTec.PhsExperimentAdapter.GeneralSettings
                 {
                     // Defaults to 1 (enabled) when the platform exposes no IDeviceProperties.
                     int dyn_state = 1;
-                    if (((BasePlatform)parent).PoInternalInterfaces is IDeviceProperties iDeviceProp)
+                    if (parent.PoInternalInterfaces is IDeviceProperties iDeviceProp)
                     {
                         object obj;
                         iDeviceProp.GetProperty("EnableDynamicProperties", out obj);
@@ -96,9 +94,7 @@ namespace torneTec.PhsExperimentAdapter.GeneralSettings
 
         protected override bool DeserializeMemberGeneralSettings(object stream)
         {
-            bool ret = false;
-
-            ret = base.DeserializeMemberGeneralSettings(stream);
+            bool ret = base.DeserializeMemberGeneralSettings(stream);
             if (ret == true)
             {
 
@@ -110,7 +106,7 @@ namespace torneTec.PhsExperimentAdapter.GeneralSettings
                     int propInt = 0;
                     // Without IDeviceProperties the entry is not read and the base result is
                     // returned.
-                    if (!(((BasePlatform)parent).PoInternalInterfaces is IDeviceProperties iDeviceProp))
+                    if (!(parent.PoInternalInterfaces is IDeviceProperties iDeviceProp))
                     {
                         return ret;
                     }
